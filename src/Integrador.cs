@@ -755,13 +755,13 @@ namespace Integrador_Maker
                 {
                     // Output goes to a folder named after the request id under the configured
                     // path. An existing file with the same name is overwritten.
-                    DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet1 + "\\" + drSolicitacao.IDSOLICITACAO.ToString() + "\\");
+                    DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet1 + Path.DirectorySeparatorChar + drSolicitacao.IDSOLICITACAO.ToString() + Path.DirectorySeparatorChar);
                     if (!diretorio.Exists) { diretorio.Create(); }
                     // Name format: layout id padded to three digits, then start and end dates as
                     // yyyyMMdd. For example, layout 1 becomes "001-<start>-<end>.txt".
                     string nomeArquivo = drSolicitacao.IDLAYOUT.ToString().PadLeft(3, '0') + "-" + drSolicitacao.DATAINICIAL.ToString("yyyyMMdd") + "-" + drSolicitacao.DATAFINAL.ToString("yyyyMMdd") + ".txt";
                     // Written as ASCII, so characters outside ASCII become '?'.
-                    StreamWriter arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.ASCII);
+                    StreamWriter arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.ASCII);
                     // GerarArquivoSocilitacaoDet1 fills LINHA on each detail row, so it must run
                     // before GravarItgSolicitacaoDet1.
                     arquivo.Write(GerarArquivoSocilitacaoDet1());
@@ -967,7 +967,7 @@ namespace Integrador_Maker
 
                         // The folder name is the request id padded to eight digits. For example,
                         // request 57 becomes "00000057".
-                        DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet2 + "\\" + drSolicitacao.IDSOLICITACAO.ToString().PadLeft(8, '0') + "\\");
+                        DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet2 + Path.DirectorySeparatorChar + drSolicitacao.IDSOLICITACAO.ToString().PadLeft(8, '0') + Path.DirectorySeparatorChar);
                         if (!diretorio.Exists) { diretorio.Create(); }
                         // Name format: registration number padded to 10 digits, the collection
                         // timestamp as yyyyMMddHHmmss, and the collection number padded to 10
@@ -981,7 +981,7 @@ namespace Integrador_Maker
                             drColeta.DATA.Minute.ToString().PadLeft(2, '0') +
                             drColeta.DATA.Second.ToString().PadLeft(2, '0') + "_" +
                             drColeta.NUMCOLETA.ToString().PadLeft(10, '0') + ".txt";
-                        StreamWriter arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.ASCII);
+                        StreamWriter arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.ASCII);
                         arquivo.Write(conteudo);
                         arquivo.Close();
 
@@ -991,7 +991,7 @@ namespace Integrador_Maker
                         {
                             DirectoryInfo diretorioExterno = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet2_Externo);
                             if (!diretorioExterno.Exists) { diretorioExterno.Create(); }
-                            StreamWriter arquivoExterno = new StreamWriter(diretorioExterno.FullName + "\\" + nomeArquivo, false, Encoding.ASCII);
+                            StreamWriter arquivoExterno = new StreamWriter(diretorioExterno.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.ASCII);
                             arquivoExterno.Write(conteudo);
                             arquivoExterno.Close();
                         }
@@ -1005,7 +1005,7 @@ namespace Integrador_Maker
                         drItgSolicitacaoDet2.MATRICULA = drColeta.MATRICULA;
                         drItgSolicitacaoDet2.QTDESERVICO = drColeta.QTDESERVICO;
                         // diretorio.FullName already ends with a separator because of the trailing
-                        // "\\", so plain concatenation gives a valid path.
+                        // separator, so plain concatenation gives a valid path.
                         drItgSolicitacaoDet2.ARQUIVO = diretorio.FullName + nomeArquivo;
                         dtItgSolicitacaoDet2.AddITGSOLICITACAODET2Row(drItgSolicitacaoDet2);
                         // Saved and cleared for each collection, so the table holds one row per
@@ -1210,7 +1210,7 @@ namespace Integrador_Maker
                 dtConsulta = itgSolicitacaoDet3.GetItgSolicitacaoDet3(drSolicitacao.IDSOLICITACAO.ToString(), connectionStringVTManager_OracleClient);
 
                 // One folder per request. Files with the same date overwrite each other.
-                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet3 + "\\" + drSolicitacao.IDSOLICITACAO.ToString() + "\\");
+                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet3 + Path.DirectorySeparatorChar + drSolicitacao.IDSOLICITACAO.ToString() + Path.DirectorySeparatorChar);
                 if (!diretorio.Exists) { diretorio.Create(); }
 
                 StreamWriter arquivo = null;
@@ -1223,7 +1223,7 @@ namespace Integrador_Maker
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
                         // Encoding.Default is the machine's ANSI code page, so the bytes written
                         // depend on the server's regional settings.
-                        arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.Default);
+                        arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     // The lines must arrive ordered so that SEQLINHA 1 comes first in each file. A
                     // first line with any other value has no open writer and throws
@@ -1294,7 +1294,7 @@ namespace Integrador_Maker
                 global::Integrador.Classes.ItgSolicitacaoDet4.ITGSOLICITACAODET4 itgSolicitacaoDet4 = new global::Integrador.Classes.ItgSolicitacaoDet4.ITGSOLICITACAODET4();
                 dtConsulta = itgSolicitacaoDet4.GetItgSolicitacaoDet4(drSolicitacao.IDSOLICITACAO.ToString(), connectionStringVTManager_OracleClient);
 
-                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet4 + "\\" + drSolicitacao.IDSOLICITACAO.ToString() + "\\");
+                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet4 + Path.DirectorySeparatorChar + drSolicitacao.IDSOLICITACAO.ToString() + Path.DirectorySeparatorChar);
                 if (!diretorio.Exists) { diretorio.Create(); }
 
                 StreamWriter arquivo = null;
@@ -1303,7 +1303,7 @@ namespace Integrador_Maker
                     if (drConsulta.SEQLINHA == 1)
                     {
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
-                        arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.Default);
+                        arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);
                 }
@@ -1369,7 +1369,7 @@ namespace Integrador_Maker
                 global::Integrador.Classes.ItgSolicitacaoDet5.ITGSOLICITACAODET5 itgSolicitacaoDet5 = new global::Integrador.Classes.ItgSolicitacaoDet5.ITGSOLICITACAODET5();
                 dtConsulta = itgSolicitacaoDet5.GetItgSolicitacaoDet5(drSolicitacao.IDSOLICITACAO.ToString(), connectionStringVTManager_OracleClient);
 
-                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet5 + "\\" + drSolicitacao.IDSOLICITACAO.ToString() + "\\");
+                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet5 + Path.DirectorySeparatorChar + drSolicitacao.IDSOLICITACAO.ToString() + Path.DirectorySeparatorChar);
                 if (!diretorio.Exists) { diretorio.Create(); }
 
                 StreamWriter arquivo = null;
@@ -1381,7 +1381,7 @@ namespace Integrador_Maker
                         // request differ only by SEQRETORNO. For example, SEQRETORNO 2 gives
                         // "CN<ddMMyy>_2.RET".
                         string nomeArquivo = "CN" + drSolicitacao.DATAINICIAL.ToString("dd") + drSolicitacao.DATAINICIAL.ToString("MM") + drSolicitacao.DATAINICIAL.ToString("yy") + "_" + drConsulta.SEQRETORNO.ToString() + ".RET";
-                        arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.Default);
+                        arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);
                 }
@@ -1493,7 +1493,7 @@ namespace Integrador_Maker
                 global::Integrador.Classes.ItgSolicitacaoDet6.ITGSOLICITACAODET6 itgSolicitacaoDet6 = new global::Integrador.Classes.ItgSolicitacaoDet6.ITGSOLICITACAODET6();
                 dtConsulta = itgSolicitacaoDet6.GetItgSolicitacaoDet6(drSolicitacao.IDSOLICITACAO.ToString(), connectionStringVTManager_OracleClient);
 
-                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet6 + "\\");
+                DirectoryInfo diretorio = new DirectoryInfo(caminhoArquivoItgSolicitacaoDet6 + Path.DirectorySeparatorChar);
                 if (!diretorio.Exists) { diretorio.Create(); }
 
                 StreamWriter arquivo = null;
@@ -1502,7 +1502,7 @@ namespace Integrador_Maker
                     if (drConsulta.SEQLINHA == 1)
                     {
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
-                        arquivo = new StreamWriter(diretorio.FullName + "\\" + nomeArquivo, false, Encoding.Default);
+                        arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);
                 }
