@@ -575,9 +575,7 @@ namespace Integrador_Maker
                                 string.Empty, string.Empty, string.Empty, "1", "1");
                     foreach (global::Integrador.Classes.ItgCaixa.DsITGCAIXA.ITGCAIXARow drItgCaixa in dtItgCaixaConsolidado)
                     {
-                        // The separator is left out whenever the value equals the first row's
-                        // value, not only on the first row. For example, ids 7, 9, 7 give "7,97".
-                        listaIDCAIXA += (dtItgCaixaConsolidado[0].IDINTEGRACAO == drItgCaixa.IDINTEGRACAO ?
+                        listaIDCAIXA += (listaIDCAIXA == string.Empty ?
                             dtItgCaixaConsolidado[0].IDINTEGRACAO.ToString() :
                             "," + drItgCaixa.IDINTEGRACAO.ToString());
                     }
@@ -1221,6 +1219,7 @@ namespace Integrador_Maker
                         // For example, a DATAARQUIVO on the 5th of March of a year ending in 24
                         // gives "CB050324" followed by "01.REM".
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
+                        if (arquivo != null) { arquivo.Close(); }
                         // Encoding.Default is the machine's ANSI code page, so the bytes written
                         // depend on the server's regional settings.
                         arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
@@ -1230,7 +1229,7 @@ namespace Integrador_Maker
                     // NullReferenceException.
                     arquivo.WriteLine(drConsulta.LINHA);
                 }
-                // Only the last writer opened is closed here. Writers opened earlier are replaced
+                // Only the last writer opened is closed here. Writers opened earlier are closed
                 // when the next SEQLINHA 1 row arrives.
                 arquivo.Close();
             }
@@ -1303,6 +1302,7 @@ namespace Integrador_Maker
                     if (drConsulta.SEQLINHA == 1)
                     {
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
+                        if (arquivo != null) { arquivo.Close(); }
                         arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);
@@ -1381,6 +1381,7 @@ namespace Integrador_Maker
                         // request differ only by SEQRETORNO. For example, SEQRETORNO 2 gives
                         // "CN<ddMMyy>_2.RET".
                         string nomeArquivo = "CN" + drSolicitacao.DATAINICIAL.ToString("dd") + drSolicitacao.DATAINICIAL.ToString("MM") + drSolicitacao.DATAINICIAL.ToString("yy") + "_" + drConsulta.SEQRETORNO.ToString() + ".RET";
+                        if (arquivo != null) { arquivo.Close(); }
                         arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);
@@ -1502,6 +1503,7 @@ namespace Integrador_Maker
                     if (drConsulta.SEQLINHA == 1)
                     {
                         string nomeArquivo = "CB" + drConsulta.DATAARQUIVO.ToString("dd") + drConsulta.DATAARQUIVO.ToString("MM") + drConsulta.DATAARQUIVO.ToString("yy") + "01.REM";
+                        if (arquivo != null) { arquivo.Close(); }
                         arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.Default);
                     }
                     arquivo.WriteLine(drConsulta.LINHA);

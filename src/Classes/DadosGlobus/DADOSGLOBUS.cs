@@ -209,7 +209,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo02].ValorPesquisa = CodFilial;
 
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].NomeCampo = " CODHISTOBCO ";
-                wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].NomeParametro = "codFilial";
+                wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].NomeParametro = "codHistorico";
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].TipoCampo = DomTipoCampo.Numero;
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].TipoPesquisa = DomTipoPesq.Igual;
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo03].ValorPesquisa = codHistorico;
@@ -217,7 +217,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
                 // The plan number narrows the link to a single chart of accounts, so the same
                 // history code can map to different ledger accounts under different plans.
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].NomeCampo = " NROPLANO ";
-                wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].NomeParametro = "codFilial";
+                wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].NomeParametro = "nrPlano";
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].TipoCampo = DomTipoCampo.Numero;
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].TipoPesquisa = DomTipoPesq.Igual;
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo04].ValorPesquisa = nrPlano;
