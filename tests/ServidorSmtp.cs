@@ -49,11 +49,11 @@ namespace Integrador.Tests
                 {
                     escritor.WriteLine("354 end with .");
                     StringBuilder dados = new StringBuilder();
-                    while ((linha = leitor.ReadLine()) != null && linha != ".") dados.AppendLine(linha);
+                    while ((linha = leitor.ReadLine()) != null && linha != ".") dados.Append(linha).Append('\n');
                     string texto = dados.ToString();
-                    int corpo = texto.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                    int corpo = texto.IndexOf("\n\n", StringComparison.Ordinal);
                     if (corpo > 0 && texto.Substring(0, corpo).Contains("Content-Transfer-Encoding: base64"))
-                        texto = texto.Substring(0, corpo) + "\r\n\r\n" + Encoding.UTF8.GetString(Convert.FromBase64String(texto.Substring(corpo).Replace("\r\n", "")));
+                        texto = texto.Substring(0, corpo) + "\n\n" + Encoding.UTF8.GetString(Convert.FromBase64String(texto.Substring(corpo).Replace("\n", "")));
                     lock (mensagens) mensagens.Add(mensagem + texto);
                     mensagem.Clear();
                     escritor.WriteLine("250 OK");
@@ -65,7 +65,7 @@ namespace Integrador.Tests
                 }
                 else
                 {
-                    if (linha.StartsWith("RCPT", StringComparison.OrdinalIgnoreCase)) mensagem.AppendLine(linha);
+                    if (linha.StartsWith("RCPT", StringComparison.OrdinalIgnoreCase)) mensagem.Append(linha).Append('\n');
                     escritor.WriteLine("250 OK");
                 }
             }
