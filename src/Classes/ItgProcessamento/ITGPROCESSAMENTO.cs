@@ -28,15 +28,7 @@ namespace Integrador.Classes.ItgProcessamento
             try
             {
                 DsITGPROCESSAMENTO.ITGPROCESSAMENTODataTable dt = new DsITGPROCESSAMENTO.ITGPROCESSAMENTODataTable();
-                READ.CamposPesq2 campos = new READ.CamposPesq2(1);
-
-                campos.ListaCampos[0].NomeCampo = "IDSOLICITACAO";
-                campos.ListaCampos[0].NomeParametro = "IDSOLICITACAO";
-                campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numero;
-                campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
-                campos.ListaCampos[0].ValorPesquisa = idSolicitacao;
-
-                READ.Pesquisar(dt, "ITGPROCESSAMENTO", campos, "IDPROCESSAMENTO, IDSOLICITACAO", "IDPROCESSAMENTO", null, connectionString);
+                ACESSODADOS.PesquisarPorSolicitacao(dt, "IDPROCESSAMENTO, IDSOLICITACAO", "IDPROCESSAMENTO", idSolicitacao, connectionString);
                 return dt;
             }
             catch (Exception ex)
@@ -54,12 +46,12 @@ namespace Integrador.Classes.ItgProcessamento
             {
                 if (acao == AcoesPagina.Incluir)
                 {
-                    dr.IDPROCESSAMENTO = GRAVACAO.NovoId("ITGPROCESSAMENTO", "IDPROCESSAMENTO", cnx, tx);
-                    GRAVACAO.Inserir(dr, cnx, tx);
+                    dr.IDPROCESSAMENTO = ACESSODADOS.NovoId("ITGPROCESSAMENTO", "IDPROCESSAMENTO", cnx, tx);
+                    ACESSODADOS.Inserir(dr, cnx, tx);
                 }
                 else if (acao == AcoesPagina.Excluir)
                 {
-                    GRAVACAO.Executar("DELETE FROM ITGPROCESSAMENTO WHERE IDPROCESSAMENTO = :IDPROCESSAMENTO", dr, cnx, tx);
+                    ACESSODADOS.Executar("DELETE FROM ITGPROCESSAMENTO WHERE IDPROCESSAMENTO = :IDPROCESSAMENTO", dr, cnx, tx);
                 }
             }
             catch (Exception ex)

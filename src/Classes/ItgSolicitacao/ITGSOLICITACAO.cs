@@ -49,12 +49,12 @@ namespace Integrador.Classes.ItgSolicitacao
             {
                 if (acao == AcoesPagina.Incluir)
                 {
-                    dr.IDSOLICITACAO = GRAVACAO.NovoId("ITGSOLICITACAO", "IDSOLICITACAO", cnx, tx);
-                    GRAVACAO.Inserir(dr, cnx, tx);
+                    dr.IDSOLICITACAO = ACESSODADOS.NovoId("ITGSOLICITACAO", "IDSOLICITACAO", cnx, tx);
+                    ACESSODADOS.Inserir(dr, cnx, tx);
                 }
                 else if (acao == AcoesPagina.Alterar)
                 {
-                    GRAVACAO.Executar("UPDATE ITGSOLICITACAO SET IDLAYOUT = :IDLAYOUT, IDUSUARIO = :IDUSUARIO, DATAINICIAL = :DATAINICIAL, DATAFINAL = :DATAFINAL, " +
+                    ACESSODADOS.Executar("UPDATE ITGSOLICITACAO SET IDLAYOUT = :IDLAYOUT, IDUSUARIO = :IDUSUARIO, DATAINICIAL = :DATAINICIAL, DATAFINAL = :DATAFINAL, " +
                         "DATAREGISTRO = :DATAREGISTRO, SITUACAO = :SITUACAO, DATASITUACAO = :DATASITUACAO, DESCERRO = :DESCERRO, PARAMETRO = :PARAMETRO " +
                         "WHERE IDSOLICITACAO = :IDSOLICITACAO", dr, cnx, tx);
                 }

@@ -13,10 +13,7 @@ namespace Integrador.Classes.ItgSolicitacaoDet1
         {
             try
             {
-                foreach (DsITGSOLICITACAODET1.ITGSOLICITACAODET1Row dr in dt)
-                {
-                    GRAVACAO.Inserir(dr, cnx, tx);
-                }
+                ACESSODADOS.Inserir(dt, cnx, tx);
             }
             catch (Exception ex)
             {

@@ -12,10 +12,7 @@ namespace Integrador.Classes.ItgSolicitacaoDet2
         {
             try
             {
-                foreach (DsITGSOLICITACAODET2.ITGSOLICITACAODET2Row dr in dt)
-                {
-                    GRAVACAO.Inserir(dr, cnx, tx);
-                }
+                ACESSODADOS.Inserir(dt, cnx, tx);
             }
             catch (Exception ex)
             {

@@ -1,7 +1,5 @@
 using System;
-using System.Data;
 using System.Data.OracleClient;
-using Utils.Classes;
 
 namespace Integrador.Classes.ItgSolicitacaoDet4
 {
@@ -14,10 +12,7 @@ namespace Integrador.Classes.ItgSolicitacaoDet4
         {
             try
             {
-                foreach (DataRow dr in dt.Rows)
-                {
-                    GRAVACAO.Inserir(dr, cnx, tx);
-                }
+                ACESSODADOS.Inserir(dt, cnx, tx);
             }
             catch (Exception ex)
             {
@@ -34,15 +29,7 @@ namespace Integrador.Classes.ItgSolicitacaoDet4
             try
             {
                 DsITGSOLICITACAODET4.ITGSOLICITACAODET4_CONSULTADataTable dt = new DsITGSOLICITACAODET4.ITGSOLICITACAODET4_CONSULTADataTable();
-                READ.CamposPesq2 campos = new READ.CamposPesq2(1);
-
-                campos.ListaCampos[0].NomeCampo = "IDSOLICITACAO";
-                campos.ListaCampos[0].NomeParametro = "IDSOLICITACAO";
-                campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numero;
-                campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
-                campos.ListaCampos[0].ValorPesquisa = idSolicitacao;
-
-                READ.Pesquisar(dt, "ITGSOLICITACAODET4_CONSULTA", campos, "SEQLINHA, DATAARQUIVO, LINHA", "DATAARQUIVO, SEQLINHA", null, connectionString);
+                ACESSODADOS.PesquisarPorSolicitacao(dt, "SEQLINHA, DATAARQUIVO, LINHA", "DATAARQUIVO, SEQLINHA", idSolicitacao, connectionString);
                 return dt;
             }
             catch (Exception ex)

@@ -1,15 +1,32 @@
 using System;
 using System.Data;
 using System.Data.OracleClient;
+using Utils.Classes;
 
 namespace Integrador.Classes
 {
     /// <summary>
-    /// Gravação das tabelas tipadas do integrador: cada coluna da linha vai como parâmetro de
-    /// mesmo nome, dentro da transação do chamador.
+    /// Acesso às tabelas do integrador pelas tabelas tipadas de mesmo nome. Na gravação cada
+    /// coluna da linha vai como parâmetro de mesmo nome, dentro da transação do chamador.
     /// </summary>
-    internal static class GRAVACAO
+    internal static class ACESSODADOS
     {
+        /// <summary>
+        /// Preenche a tabela com as linhas da solicitação; sem id, com todas as linhas.
+        /// </summary>
+        public static void PesquisarPorSolicitacao(DataTable tabela, string select, string orderBy, string idSolicitacao, string connectionString)
+        {
+            READ.CamposPesq2 campos = new READ.CamposPesq2(1);
+
+            campos.ListaCampos[0].NomeCampo = "IDSOLICITACAO";
+            campos.ListaCampos[0].NomeParametro = "IDSOLICITACAO";
+            campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numero;
+            campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+            campos.ListaCampos[0].ValorPesquisa = idSolicitacao;
+
+            READ.Pesquisar(tabela, tabela.TableName, campos, select, orderBy, null, connectionString);
+        }
+
         /// <summary>
         /// Próximo id da tabela: o maior id gravado mais um.
         /// </summary>
@@ -32,6 +49,17 @@ namespace Integrador.Classes
                 parametros += (parametros == string.Empty ? ":" : ", :") + coluna.ColumnName;
             }
             Executar("INSERT INTO " + dr.Table.TableName + " (" + colunas + ") VALUES (" + parametros + ")", dr, cnx, tx);
+        }
+
+        /// <summary>
+        /// Insere todas as linhas da tabela.
+        /// </summary>
+        public static void Inserir(DataTable dt, OracleConnection cnx, OracleTransaction tx)
+        {
+            foreach (DataRow dr in dt.Rows)
+            {
+                Inserir(dr, cnx, tx);
+            }
         }
 
         /// <summary>
