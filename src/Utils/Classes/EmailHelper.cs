@@ -35,6 +35,7 @@ namespace Utils.Classes
 
         public void EnviarEmail()
         {
+            using (cliente)
             using (mensagem)
             {
                 cliente.Send(mensagem);
