@@ -332,6 +332,7 @@ namespace Integrador_Maker
             {
                 base.OnStop();
                 timer.Enabled = false;
+                timer.Elapsed -= new ElapsedEventHandler(this.OnElapsedTime);
                 EventLog.WriteEntry("O serviço " + this.ServiceName + " foi parado.", EventLogEntryType.Information);
                 #region "Enviar email com a msg de erro"
                 EnviarEmail(true, "O serviço " + this.ServiceName + " foi parado.");
@@ -432,6 +433,7 @@ namespace Integrador_Maker
                             // the cycle fails before this line, the row remains and is picked up
                             // again on a later tick, unless SalvarLogErro removes it.
                             ExcluirProcessamento(drP);
+                            idSolicitacao = null;
                             EventLog.WriteEntry("O serviço " + this.ServiceName + " foi executado!", EventLogEntryType.Information);
                         }
                     }
@@ -449,6 +451,8 @@ namespace Integrador_Maker
                 #region "Enviar email com a msg de erro"
                 EnviarEmail(true, "Ocorreu um erro no serviço " + this.ServiceName + " no método: " + metodoErro + ": " + ex.Message + " Detalhe: " + ex.StackTrace);
                 #endregion "Enviar email com a msg de erro"
+                metodoErro = null;
+                idSolicitacao = null;
             }
 
             timer.Enabled = true;
@@ -828,9 +832,10 @@ namespace Integrador_Maker
                         itgSolicitacaoDet1.Gravar(dtItgSolicitacaoDet1, Utils.Classes.AcoesPagina.Incluir, cnx, tx);
                         tx.Commit();
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        tx.Rollback();
+                        if (tx != null) { tx.Rollback(); }
+                        throw new Exception(ex.Message);
                     }
                 }
             }
@@ -1181,7 +1186,7 @@ namespace Integrador_Maker
                     }
                     catch (Exception ex)
                     {
-                        tx.Rollback();
+                        if (tx != null) { tx.Rollback(); }
                         throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
                     }
                 }
@@ -1268,7 +1273,7 @@ namespace Integrador_Maker
                     }
                     catch (Exception ex)
                     {
-                        tx.Rollback();
+                        if (tx != null) { tx.Rollback(); }
                         throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
                     }
                 }
@@ -1344,7 +1349,7 @@ namespace Integrador_Maker
                     }
                     catch (Exception ex)
                     {
-                        tx.Rollback();
+                        if (tx != null) { tx.Rollback(); }
                         throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
                     }
                 }
@@ -1468,7 +1473,7 @@ namespace Integrador_Maker
                     }
                     catch (Exception ex)
                     {
-                        tx.Rollback();
+                        if (tx != null) { tx.Rollback(); }
                         throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
                     }
                 }

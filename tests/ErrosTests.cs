@@ -36,6 +36,11 @@ namespace Integrador.Tests
 
                 servico.Solicitar(2, 99, "2026-12-13 00:00:00", "2026-12-14 00:00:00");
                 Assert.Equal(4, servico.Situacao(2));
+
+                // A later cycle that fails before it takes a request leaves the closed ones alone.
+                servico.Executar("integrador", "ALTER TABLE ITGPROCESSAMENTO RENAME TO ITGPROCESSAMENTO_FORA");
+                Servico.Esperar(() => smtp.Mensagens.Length > 1, "the second error mail");
+                Assert.Equal("Layout Selecionado não implementado!", servico.DescErro(2));
             }
         }
 

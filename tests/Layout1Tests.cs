@@ -84,6 +84,12 @@ namespace Integrador.Tests
                 for (int i = 0; i < linhas.Length; i++)
                     Assert.Equal(linhas[i], servico.Valor("integrador", "SELECT LINHA FROM ITGSOLICITACAODET1 WHERE IDSOLICITACAO = 1 AND NUMEROLINHA = :p0", i + 1));
                 Assert.Equal(5L, servico.Valor("integrador", "SELECT COUNT(*) FROM ITGSOLICITACAODET1"));
+
+                // Lines the database refuses end the request in 4 with the reason, not as done.
+                servico.Executar("integrador", "CREATE TRIGGER RECUSA BEFORE INSERT ON ITGSOLICITACAODET1 BEGIN SELECT RAISE(ABORT, 'DET1 recusado'); END");
+                servico.Solicitar(2, 1, "2026-12-13 00:00:00", "2026-12-14 00:00:00");
+                Assert.Equal(4, servico.Situacao(2));
+                Assert.Contains("DET1 recusado", servico.DescErro(2));
             }
         }
 
