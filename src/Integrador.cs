@@ -48,8 +48,8 @@ namespace Integrador_Maker
 
         /// <summary>
         /// Detail rows built by ProcessarItgSolicitacaoDet1. They are kept at class level because
-        /// GerarArquivoSocilitacaoDet1 and GravarItgSolicitacaoDet1 read the same table afterwards,
-        /// and GerarArquivoSocilitacaoDet1 fills in LINHA before the rows are saved.
+        /// GerarArquivoSolicitacaoDet1 and GravarItgSolicitacaoDet1 read the same table afterwards,
+        /// and GerarArquivoSolicitacaoDet1 fills in LINHA before the rows are saved.
         /// </summary>
         private global::Integrador.Classes.ItgSolicitacaoDet1.DsITGSOLICITACAODET1.ITGSOLICITACAODET1DataTable dtItgSolicitacaoDet1
             = new global::Integrador.Classes.ItgSolicitacaoDet1.DsITGSOLICITACAODET1.ITGSOLICITACAODET1DataTable();
@@ -382,7 +382,7 @@ namespace Integrador_Maker
                             // Situation 2 is committed before any work starts. Afterwards the
                             // request ends as 3 when DESCERRO stays null, or 4 when DESCERRO was
                             // set.
-                            AlteraSituacaoSocilitacao(2, drSolicitacao);
+                            AlteraSituacaoSolicitacao(2, drSolicitacao);
 
                             // IDLAYOUT is cast to the layout enum. A value with no case gets a
                             // DESCERRO and ends as situation 4.
@@ -423,11 +423,11 @@ namespace Integrador_Maker
                             // block and are closed by SalvarLogErro.
                             if (drSolicitacao.IsDESCERRONull())
                             {
-                                AlteraSituacaoSocilitacao(3, drSolicitacao);
+                                AlteraSituacaoSolicitacao(3, drSolicitacao);
                             }
                             else
                             {
-                                AlteraSituacaoSocilitacao(4, drSolicitacao);
+                                AlteraSituacaoSolicitacao(4, drSolicitacao);
                             }
                             // The queue row is deleted only after the final situation is saved. If
                             // the cycle fails before this line, the row remains and is picked up
@@ -466,7 +466,7 @@ namespace Integrador_Maker
         /// Saves a new situation and the current time on the request row in a transaction of its
         /// own. This makes each status change visible on its own, apart from the detail work.
         /// </summary>
-        private void AlteraSituacaoSocilitacao(decimal situacao, global::Integrador.Classes.ItgSolicitacao.DsITGSOLICITACAO.ITGSOLICITACAORow drSolicitacao)
+        private void AlteraSituacaoSolicitacao(decimal situacao, global::Integrador.Classes.ItgSolicitacao.DsITGSOLICITACAO.ITGSOLICITACAORow drSolicitacao)
         {
             try
             {
@@ -497,7 +497,7 @@ namespace Integrador_Maker
             }
             catch (Exception ex)
             {
-                metodoErro = "AlteraSituacaoSocilitacao";
+                metodoErro = "AlteraSituacaoSolicitacao";
                 throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
             }
         }
@@ -764,9 +764,9 @@ namespace Integrador_Maker
                     string nomeArquivo = drSolicitacao.IDLAYOUT.ToString().PadLeft(3, '0') + "-" + drSolicitacao.DATAINICIAL.ToString("yyyyMMdd") + "-" + drSolicitacao.DATAFINAL.ToString("yyyyMMdd") + ".txt";
                     // Written as ASCII, so characters outside ASCII become '?'.
                     StreamWriter arquivo = new StreamWriter(diretorio.FullName + Path.DirectorySeparatorChar + nomeArquivo, false, Encoding.ASCII);
-                    // GerarArquivoSocilitacaoDet1 fills LINHA on each detail row, so it must run
+                    // GerarArquivoSolicitacaoDet1 fills LINHA on each detail row, so it must run
                     // before GravarItgSolicitacaoDet1.
-                    arquivo.Write(GerarArquivoSocilitacaoDet1());
+                    arquivo.Write(GerarArquivoSolicitacaoDet1());
                     arquivo.Close();
                     GravarItgSolicitacaoDet1();
                 }
@@ -783,7 +783,7 @@ namespace Integrador_Maker
         /// Formats each detail row with LoadStruct and a comma separator, copies the formatted line
         /// back to the row's LINHA, and returns the file content built from the list.
         /// </summary>
-        private string GerarArquivoSocilitacaoDet1()
+        private string GerarArquivoSolicitacaoDet1()
         {
             try
             {
@@ -809,7 +809,7 @@ namespace Integrador_Maker
             }
             catch (Exception ex)
             {
-                metodoErro = "GerarArquivoSocilitacaoDet1";
+                metodoErro = "GerarArquivoSolicitacaoDet1";
                 throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
             }
         }
@@ -966,7 +966,7 @@ namespace Integrador_Maker
                     foreach (Integrador_Maker.Classes.DadosProdata.DsDADOSPRODATA.COLETACABECALHORow drColeta in dtColetas.Rows)
                     {
                         string conteudo = string.Empty;
-                        conteudo = GerarArquivoSocilitacaoDet2(drColeta);
+                        conteudo = GerarArquivoSolicitacaoDet2(drColeta);
 
                         // The folder name is the request id padded to eight digits. For example,
                         // request 57 becomes "00000057".
@@ -1044,7 +1044,7 @@ namespace Integrador_Maker
         /// Builds one collection file: a signature and header record, one detail record per service
         /// with its item list joined together, and a closing record of type 99.
         /// </summary>
-        private string GerarArquivoSocilitacaoDet2(Integrador_Maker.Classes.DadosProdata.DsDADOSPRODATA.COLETACABECALHORow drColeta)
+        private string GerarArquivoSolicitacaoDet2(Integrador_Maker.Classes.DadosProdata.DsDADOSPRODATA.COLETACABECALHORow drColeta)
         {
             try
             {
@@ -1093,7 +1093,7 @@ namespace Integrador_Maker
             }
             catch (Exception ex)
             {
-                metodoErro = "GerarArquivoSocilitacaoDet2";
+                metodoErro = "GerarArquivoSolicitacaoDet2";
                 throw new Exception(ex.Message + " Detalhe: " + ex.StackTrace);
             }
         }
@@ -1604,7 +1604,7 @@ namespace Integrador_Maker
                     if (drSolicitacao != null)
                     {
                         drSolicitacao.DESCERRO = descricao;
-                        AlteraSituacaoSocilitacao(4, drSolicitacao);
+                        AlteraSituacaoSolicitacao(4, drSolicitacao);
                         global::Integrador.Classes.ItgProcessamento.DsITGPROCESSAMENTO.ITGPROCESSAMENTORow drProcessamento =
                             itgProcessamento.GetItgProcessamentoFindByIdSolicitacao(drSolicitacao.IDSOLICITACAO.ToString(), connectionStringVTManager_OracleClient);
                         // The queue row is looked up again by request id. It is deleted here
