@@ -26,7 +26,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
                 // configuration and the number of Campo slots in step when adding or removing a
                 // filter.
                 CamposPesq2 wCampos =
-                    new CamposPesq2((int)DomCampoPesquisa.Confgiuracao.E03);
+                    new CamposPesq2((int)DomCampoPesquisa.Configuracao.E03);
 
                 // The column names are padded with spaces because they are placed as raw fragments
                 // into the query text.
@@ -90,7 +90,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
                 // Configuration E03 goes with the three filter slots below: bank, branch and
                 // account.
                 CamposPesq2 wCampos =
-                    new CamposPesq2((int)DomCampoPesquisa.Confgiuracao.E03);
+                    new CamposPesq2((int)DomCampoPesquisa.Configuracao.E03);
 
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeCampo = " CODBANCO ";
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeParametro = "codBanco";
@@ -147,7 +147,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
             using (var dt = new DsDADOSGLOBUS.PLANOCONTABILDataTable())
             {
                 CamposPesq2 wCampos =
-                    new CamposPesq2((int)DomCampoPesquisa.Confgiuracao.E02);
+                    new CamposPesq2((int)DomCampoPesquisa.Configuracao.E02);
 
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeCampo = " CODIGOEMPRESA ";
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeParametro = "codEmpresa";
@@ -194,7 +194,7 @@ namespace Integrador_Maker.Classes.DadosGlobus
                 // Configuration E04 goes with the four filter slots below: company, branch,
                 // history code and plan number.
                 CamposPesq2 wCampos =
-                    new CamposPesq2((int)DomCampoPesquisa.Confgiuracao.E04);
+                    new CamposPesq2((int)DomCampoPesquisa.Configuracao.E04);
 
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeCampo = " CODIGOEMPRESA ";
                 wCampos.ListaCampos[(int)DomCampoPesquisa.Campos.Campo01].NomeParametro = "codEmpresa";

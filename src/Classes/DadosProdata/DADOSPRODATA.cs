@@ -315,19 +315,19 @@ namespace Integrador_Maker.Classes.DadosProdata
 
                     ListaCampos.ListaCampos[0].NomeCampo = " CTM.TP_ID ";
                     ListaCampos.ListaCampos[0].NomeParametro = "idEmpresa";
-                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[0].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[0].ValorPesquisa = idEmpresa;
 
                     ListaCampos.ListaCampos[1].NomeCampo = " CTM.DP_ID ";
                     ListaCampos.ListaCampos[1].NomeParametro = "idDepartamento";
-                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[1].ValorPesquisa = idDeparamento;
 
                     ListaCampos.ListaCampos[2].NomeCampo = " CTM.CDE_ID ";
                     ListaCampos.ListaCampos[2].NomeParametro = "idCaixa";
-                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[2].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[2].ValorPesquisa = idCaixa;
 
@@ -507,31 +507,31 @@ namespace Integrador_Maker.Classes.DadosProdata
 
                     ListaCampos.ListaCampos[0].NomeCampo = " CTM.TP_ID ";
                     ListaCampos.ListaCampos[0].NomeParametro = "TP_ID";
-                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[0].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[0].ValorPesquisa = TP_ID.ToString();
 
                     ListaCampos.ListaCampos[1].NomeCampo = " CTM.DP_ID ";
                     ListaCampos.ListaCampos[1].NomeParametro = "DP_ID";
-                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[1].ValorPesquisa = DP_ID.ToString();
 
                     ListaCampos.ListaCampos[2].NomeCampo = " CTM.CDE_ID ";
                     ListaCampos.ListaCampos[2].NomeParametro = "CDE_ID";
-                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[2].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[2].ValorPesquisa = CDE_ID.ToString();
 
                     ListaCampos.ListaCampos[3].NomeCampo = " CTM.CSE_ID ";
                     ListaCampos.ListaCampos[3].NomeParametro = "CSE_ID";
-                    ListaCampos.ListaCampos[3].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[3].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[3].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[3].ValorPesquisa = CSE_ID.ToString();
 
                     ListaCampos.ListaCampos[4].NomeCampo = " CTM.COL_ID ";
                     ListaCampos.ListaCampos[4].NomeParametro = "COL_ID";
-                    ListaCampos.ListaCampos[4].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[4].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[4].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[4].ValorPesquisa = COL_ID.ToString();
 
@@ -601,37 +601,37 @@ namespace Integrador_Maker.Classes.DadosProdata
 
                     ListaCampos.ListaCampos[0].NomeCampo = " CTD.TP_ID ";
                     ListaCampos.ListaCampos[0].NomeParametro = "TP_ID";
-                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[0].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[0].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[0].ValorPesquisa = TP_ID.ToString();
 
                     ListaCampos.ListaCampos[1].NomeCampo = " CTD.DP_ID ";
                     ListaCampos.ListaCampos[1].NomeParametro = "DP_ID";
-                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[1].ValorPesquisa = DP_ID.ToString();
 
                     ListaCampos.ListaCampos[2].NomeCampo = " CTD.CDE_ID ";
                     ListaCampos.ListaCampos[2].NomeParametro = "CDE_ID";
-                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[2].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[2].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[2].ValorPesquisa = CDE_ID.ToString();
 
                     ListaCampos.ListaCampos[3].NomeCampo = " CTD.CSE_ID ";
                     ListaCampos.ListaCampos[3].NomeParametro = "CSE_ID";
-                    ListaCampos.ListaCampos[3].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[3].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[3].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[3].ValorPesquisa = CSE_ID.ToString();
 
                     ListaCampos.ListaCampos[4].NomeCampo = " CTD.COL_ID ";
                     ListaCampos.ListaCampos[4].NomeParametro = "COL_ID";
-                    ListaCampos.ListaCampos[4].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[4].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[4].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[4].ValorPesquisa = COL_ID.ToString();
 
                     ListaCampos.ListaCampos[5].NomeCampo = " CTD.CTM_SRVID ";
                     ListaCampos.ListaCampos[5].NomeParametro = "CTM_SRVID";
-                    ListaCampos.ListaCampos[5].TipoCampo = DomTipoCampo.tpNumerico;
+                    ListaCampos.ListaCampos[5].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[5].TipoPesquisa = DomTipoPesq.Igual;
                     ListaCampos.ListaCampos[5].ValorPesquisa = CTM_SRVID.ToString();
 

@@ -57,38 +57,38 @@ namespace Integrador_Maker.Classes.Parametro
 
                     campos.ListaCampos[0].NomeCampo = "P.IDEMPRESA";
                     campos.ListaCampos[0].NomeParametro = "IDEMPRESA";
-                    campos.ListaCampos[0].TipoCampo = Utils.Classes.READ.DomTipoCampo.Number;
-                    campos.ListaCampos[0].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[0].TipoCampo = Utils.Classes.READ.DomTipoCampo.Numero;
+                    campos.ListaCampos[0].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[0].ValorPesquisa = idEmpresa;
 
                     campos.ListaCampos[1].NomeCampo = "M.SIGLA";
                     campos.ListaCampos[1].NomeParametro = "SIGLA";
-                    campos.ListaCampos[1].TipoCampo = Utils.Classes.READ.DomTipoCampo.String;
-                    campos.ListaCampos[1].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[1].TipoCampo = Utils.Classes.READ.DomTipoCampo.Texto;
+                    campos.ListaCampos[1].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[1].ValorPesquisa = siglaModulo;
 
                     campos.ListaCampos[2].NomeCampo = "P.IDPARAMETRO";
                     campos.ListaCampos[2].NomeParametro = "IDPARAMETRO";
-                    campos.ListaCampos[2].TipoCampo = Utils.Classes.READ.DomTipoCampo.Number;
-                    campos.ListaCampos[2].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[2].TipoCampo = Utils.Classes.READ.DomTipoCampo.Numero;
+                    campos.ListaCampos[2].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[2].ValorPesquisa = idParametro;
 
                     campos.ListaCampos[3].NomeCampo = "P.GRUPOPARAMETRO";
                     campos.ListaCampos[3].NomeParametro = "GRUPOPARAMETRO";
-                    campos.ListaCampos[3].TipoCampo = Utils.Classes.READ.DomTipoCampo.String;
-                    campos.ListaCampos[3].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[3].TipoCampo = Utils.Classes.READ.DomTipoCampo.Texto;
+                    campos.ListaCampos[3].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[3].ValorPesquisa = grupoParametro;
 
                     campos.ListaCampos[4].NomeCampo = "P.NOMEPARAMETRO";
                     campos.ListaCampos[4].NomeParametro = "NOMEPARAMETRO";
-                    campos.ListaCampos[4].TipoCampo = Utils.Classes.READ.DomTipoCampo.String;
-                    campos.ListaCampos[4].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[4].TipoCampo = Utils.Classes.READ.DomTipoCampo.Texto;
+                    campos.ListaCampos[4].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[4].ValorPesquisa = nomeParametro;
 
                     campos.ListaCampos[5].NomeCampo = "P.ANO";
                     campos.ListaCampos[5].NomeParametro = "ANO";
-                    campos.ListaCampos[5].TipoCampo = Utils.Classes.READ.DomTipoCampo.Number;
-                    campos.ListaCampos[5].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Equals;
+                    campos.ListaCampos[5].TipoCampo = Utils.Classes.READ.DomTipoCampo.Numero;
+                    campos.ListaCampos[5].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.Igual;
                     campos.ListaCampos[5].ValorPesquisa = ano;
                     #endregion
 

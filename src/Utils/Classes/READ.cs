@@ -15,17 +15,13 @@ namespace Utils.Classes
         #region "Domínios"
 
         /// <summary>
-        /// Tipo do valor de pesquisa. Number, tpNumerico e String são os nomes usados por outros
-        /// chamadores para os mesmos tipos.
+        /// Tipo do valor de pesquisa.
         /// </summary>
         public enum DomTipoCampo
         {
             Numero,
             Texto,
-            tpData,
-            Number = Numero,
-            tpNumerico = Numero,
-            String = Texto
+            tpData
         }
 
         /// <summary>
@@ -36,8 +32,7 @@ namespace Utils.Classes
             Igual,
             Maior_Igual,
             Menor_Igual,
-            Entre,
-            Equals = Igual
+            Entre
         }
 
         public class DomCampoPesquisa
@@ -45,7 +40,7 @@ namespace Utils.Classes
             /// <summary>
             /// Quantidade de campos de pesquisa (E02 = 2 campos).
             /// </summary>
-            public enum Confgiuracao
+            public enum Configuracao
             {
                 E02 = 2,
                 E03 = 3,
