@@ -303,7 +303,7 @@ namespace Integrador_Maker.Classes.DadosProdata
         /// Returns collect headers for one company, department and cash desk within a range of
         /// registration days. Only collects with a null COL_IMP are returned.
         /// </summary>
-        public DsDADOSPRODATA.COLETACABECALHODataTable GetColetaProdata(string idEmpresa, string idDeparamento, string idCaixa, string dataInicial, string dataFinal, string connectionString)
+        public DsDADOSPRODATA.COLETACABECALHODataTable GetColetaProdata(string idEmpresa, string idDepartamento, string idCaixa, string dataInicial, string dataFinal, string connectionString)
         {
             try
             {
@@ -323,7 +323,7 @@ namespace Integrador_Maker.Classes.DadosProdata
                     ListaCampos.ListaCampos[1].NomeParametro = "idDepartamento";
                     ListaCampos.ListaCampos[1].TipoCampo = DomTipoCampo.Numero;
                     ListaCampos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Igual;
-                    ListaCampos.ListaCampos[1].ValorPesquisa = idDeparamento;
+                    ListaCampos.ListaCampos[1].ValorPesquisa = idDepartamento;
 
                     ListaCampos.ListaCampos[2].NomeCampo = " CTM.CDE_ID ";
                     ListaCampos.ListaCampos[2].NomeParametro = "idCaixa";

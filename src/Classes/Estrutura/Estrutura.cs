@@ -186,7 +186,7 @@ namespace Integrador_Maker.Classes.Estrutura
         private string _26Itens{ get; set; }
         private decimal _27ContadorStatistico{ get; set; }
         private decimal _28ValorUnitario{ get; set; }
-        private decimal _29QuantidadePagasem { get; set; }
+        private decimal _29QuantidadePassagem { get; set; }
         private string _30Separador { get; set; }
 
         //**cabecalho**
@@ -311,11 +311,11 @@ namespace Integrador_Maker.Classes.Estrutura
             get { return WriteLineLinhaItem(); }
         }
 
-        public void LoadStructLinhaItem(decimal ContadorStatistico, decimal ValorUnitario, decimal QuantidadePagasem)
+        public void LoadStructLinhaItem(decimal ContadorStatistico, decimal ValorUnitario, decimal QuantidadePassagem)
         {
             _27ContadorStatistico = ContadorStatistico;
             _28ValorUnitario = ValorUnitario;
-            _29QuantidadePagasem = QuantidadePagasem;
+            _29QuantidadePassagem = QuantidadePassagem;
             _30Separador = ";";
         }
 
@@ -326,7 +326,7 @@ namespace Integrador_Maker.Classes.Estrutura
             // written as "0250", and prices of 100.00 or more go past the 4-character field.
             registro.Append(_27ContadorStatistico.ToString().PadLeft(3, '0'));
             registro.Append(Convert.ToInt32(_28ValorUnitario * 100).ToString().PadLeft(4, '0'));
-            registro.Append(_29QuantidadePagasem.ToString().PadLeft(5, '0'));
+            registro.Append(_29QuantidadePassagem.ToString().PadLeft(5, '0'));
             registro.Append(_30Separador);
 
             return registro.ToString();
