@@ -64,7 +64,7 @@ namespace Integrador_Maker
         /// </summary>
         private int intervaloExecucao
         {
-            get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["intervaloExecucao"].Value)); }
+            get { return Convert.ToInt32(config.AppSettings.Settings["intervaloExecucao"].Value); }
         }
 
         private string connectionStringGlobus
@@ -92,7 +92,7 @@ namespace Integrador_Maker
         /// </summary>
         private int idEmpresa
         {
-            get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["idEmpresa"].Value)); }
+            get { return Convert.ToInt32(config.AppSettings.Settings["idEmpresa"].Value); }
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Integrador_Maker
         /// </summary>
         private int idUsuario
         {
-            get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["idUsuario"].Value)); }
+            get { return Convert.ToInt32(config.AppSettings.Settings["idUsuario"].Value); }
         }
 
         private string caminhoArquivoItgSolicitacaoDet1
@@ -117,62 +117,62 @@ namespace Integrador_Maker
         private bool enviaEmailCliente
         {
             get {
-                return Convert.ToBoolean(Convert.ToString(config.AppSettings.Settings["enviaEmailCliente"].Value)); }
+                return Convert.ToBoolean(config.AppSettings.Settings["enviaEmailCliente"].Value); }
         }
 
         private string loginEmail
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["loginEmail"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["loginEmail"].Value); }
         }
 
         private string senhaEmail
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["senhaEmail"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["senhaEmail"].Value); }
         }
 
         private string emailSMTP
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["emailSMTP"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["emailSMTP"].Value); }
         }
 
         private int emailPort
         {
-            get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["emailPort"].Value)); }
+            get { return Convert.ToInt32(config.AppSettings.Settings["emailPort"].Value); }
         }
 
         private bool enableSSL
         {
-            get { return Convert.ToBoolean(Convert.ToString(config.AppSettings.Settings["enableSSL"].Value)); }
+            get { return Convert.ToBoolean(config.AppSettings.Settings["enableSSL"].Value); }
         }
 
         private string destinatario
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["destinatario"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["destinatario"].Value); }
         }
 
         private string nomeRemetente
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["nomeRemetente"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["nomeRemetente"].Value); }
         }
 
         private string assunto
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["assunto"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["assunto"].Value); }
         }
 
         private string destinatarioErro
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["destinatarioErro"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["destinatarioErro"].Value); }
         }
 
         private string nomeRemetenteErro
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["nomeRemetenteErro"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["nomeRemetenteErro"].Value); }
         }
 
         private string assuntoErro
         {
-            get { return Convert.ToString(Convert.ToString(config.AppSettings.Settings["assuntoErro"].Value)); }
+            get { return Convert.ToString(config.AppSettings.Settings["assuntoErro"].Value); }
         }
 
         //Coletas Soft
@@ -927,20 +927,20 @@ namespace Integrador_Maker
                         // The three checks follow one another on the same index. After a key
                         // matches, j points at its value, so the next checks compare against the
                         // value, not the key.
-                        if (parametro[j].ToString() == "@IDEMPRESA")
+                        if (parametro[j] == "@IDEMPRESA")
                         {
                             j++;
-                            idEmpresaColeta = parametro[j].ToString();
+                            idEmpresaColeta = parametro[j];
                         }
-                        if (parametro[j].ToString() == "@IDDEPARTAMENTO")
+                        if (parametro[j] == "@IDDEPARTAMENTO")
                         {
                             j++;
-                            idDepartamento = parametro[j].ToString();
+                            idDepartamento = parametro[j];
                         }
-                        if (parametro[j].ToString() == "@IDCAIXACOLETA")
+                        if (parametro[j] == "@IDCAIXACOLETA")
                         {
                             j++;
-                            idCaixaColeta = parametro[j].ToString();
+                            idCaixaColeta = parametro[j];
                         }
                     }
                 }
@@ -965,8 +965,7 @@ namespace Integrador_Maker
 
                     foreach (Integrador_Maker.Classes.DadosProdata.DsDADOSPRODATA.COLETACABECALHORow drColeta in dtColetas.Rows)
                     {
-                        string conteudo = string.Empty;
-                        conteudo = GerarArquivoSolicitacaoDet2(drColeta);
+                        string conteudo = GerarArquivoSolicitacaoDet2(drColeta);
 
                         // The folder name is the request id padded to eight digits. For example,
                         // request 57 becomes "00000057".
@@ -1568,8 +1567,8 @@ namespace Integrador_Maker
                 {
                     // The login is used both as the From address and as the SMTP user. The HTML
                     // flag is true because the bodies are markup.
-                    Utils.Classes.EmailHelper email = new Utils.Classes.EmailHelper(loginEmail, remetente, para, (string)null, assuntoEmail, corpo, true, MailPriority.Normal,
-                        emailSMTP, loginEmail, senhaEmail, emailPort, enableSSL, (List<Attachment>)null);
+                    Utils.Classes.EmailHelper email = new Utils.Classes.EmailHelper(loginEmail, remetente, para, null, assuntoEmail, corpo, true, MailPriority.Normal,
+                        emailSMTP, loginEmail, senhaEmail, emailPort, enableSSL, null);
                     email.EnviarEmail();
                     EventLog.WriteEntry("O serviço " + this.ServiceName + " enviou o Email para os destinatários.", EventLogEntryType.Information);
                 }
@@ -1600,7 +1599,7 @@ namespace Integrador_Maker
                     // Looked up without the situation filter, because the request is already in
                     // situation 2 at this point.
                     global::Integrador.Classes.ItgSolicitacao.DsITGSOLICITACAO.ITGSOLICITACAORow drSolicitacao =
-                        itgSolicitacao.GetItgSolicitacaoFindByIdSolicitacao(idSolicitacao.ToString(), null, connectionStringVTManager_OracleClient);
+                        itgSolicitacao.GetItgSolicitacaoFindByIdSolicitacao(idSolicitacao, null, connectionStringVTManager_OracleClient);
                     if (drSolicitacao != null)
                     {
                         drSolicitacao.DESCERRO = descricao;

@@ -299,7 +299,7 @@ namespace Integrador_Maker.Classes.Estrutura
             registro.Append(Convert.ToInt32(_24ValorDinheiro * 100).ToString().PadLeft(10, '0'));
             // The semicolon closes the fixed part of the line; the items string that follows is
             // already built from item lines that each end with a semicolon.
-            registro.Append((_25QuantidadeAplicacao.ToString().PadLeft(2, '0') + ";"));
+            registro.Append(_25QuantidadeAplicacao.ToString().PadLeft(2, '0') + ";");
             registro.Append(_26Itens);
 
             return registro.ToString();
