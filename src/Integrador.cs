@@ -787,9 +787,8 @@ namespace Integrador_Maker
         {
             try
             {
-                // A single instance is loaded and added to the list for each row, so every list
-                // entry refers to the same object. Only the LINHA copied inside the loop keeps
-                // each row's own text.
+                // Estrutura_ItgSolicitacaoDet1 is a struct, so each Add stores a copy and every
+                // list entry keeps the values of its own row.
                 Integrador_Maker.Classes.Estrutura.Estrutura_ItgSolicitacaoDet1 estruturaDet1 = new Integrador_Maker.Classes.Estrutura.Estrutura_ItgSolicitacaoDet1();
                 List<Integrador_Maker.Classes.Estrutura.Estrutura_ItgSolicitacaoDet1> listaEstrutura = new List<Integrador_Maker.Classes.Estrutura.Estrutura_ItgSolicitacaoDet1>();
 
@@ -1054,8 +1053,8 @@ namespace Integrador_Maker
                 // 99 for the footer.
                 estruturaDet2.LoadStructAssinatura(statusSetor, assinatura, recordSeparator);
                 estruturaDet2.LoadStructCabecalho(1, versaoRegistro, versaoColector, 0, drColeta.CODEMPRESA, 0, drColeta.FUNCAOOPERADOR, drColeta.MATRICULA, drColeta.QTDESERVICO);
-                // The same instance is reused and added several times. The content depends on how
-                // GetConteudoArquivoItgSolicitacaoDet2 reads these entries.
+                // The struct is reloaded and added once per record; each Add stores a copy, whose
+                // record type tells GetConteudoArquivoItgSolicitacaoDet2 which line to write.
                 listaEstrutura.Add(estruturaDet2);
 
                 Integrador_Maker.Classes.DadosProdata.DADOSPRODATA dadosProdataBO = new Integrador_Maker.Classes.DadosProdata.DADOSPRODATA();
